@@ -420,6 +420,44 @@ namespace OutlookClickToCall
             return newRtfBytes;
         }
 
+        /// <summary>
+        /// Links the match's raw text to votel:// and its formatted value, the same link that the
+        /// HTML path writes. The text is sought from a fresh content range each time, since a found
+        /// range is moved onto the text that it found.
+        /// </summary>
+        private void ProcessMatchedPhone(ValidatedMatch m, Word.Document doc, Word.Range r)
+        {
+            Word.Range found = null;
+            Word.Find find = null;
+            Word.Hyperlinks links = null;
+            Word.Hyperlink link = null;
+            object findText = m.RawValue;
+            object address = $"votel://{m.FormattedValue}";
+            object missing = System.Reflection.Missing.Value;
+            try
+            {
+                found = doc.Content;
+                find = found.Find;
+                if (find.Execute(ref findText, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing,
+                    ref missing, ref missing, ref missing, ref missing, ref missing, ref missing, ref missing))
+                {
+                    links = doc.Hyperlinks;
+                    link = links.Add(found, ref address, ref missing, ref missing, ref missing, ref missing);
+                }
+            }
+            catch (Exception exc)
+            {
+                // to return
+            }
+            finally
+            {
+                ReleaseComObject(link);
+                ReleaseComObject(links);
+                ReleaseComObject(find);
+                ReleaseComObject(found);
+            }
+        }
+
         private CalleeInfo FindContactByEmailPart(string email)
         {
             NameSpace outlookNamespace = null;

@@ -26,6 +26,12 @@ namespace Microsoft.Office.Core
         msoContactCardAddressTypeIM = 3,
     }
     
+    /// <summary>_IMsoDispObj object</summary>
+    [st::ComImport(), guid("000C0300-0000-0000-C000-000000000046"), iid(comip.InterfaceIsDual), st::TypeLibType(4160)]
+    public interface _IMsoDispObj
+    {
+    }
+    
     /// <summary>MsoContactCard object</summary>
     [st::ComImport(), guid("000C03F0-0000-0000-C000-000000000046"), iid(comip.InterfaceIsDual), st::TypeLibType(4160)]
     public interface IMsoContactCard : _IMsoDispObj

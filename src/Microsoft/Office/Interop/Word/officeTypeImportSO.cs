@@ -77,4 +77,91 @@ namespace Microsoft.Office.Interop.Word
             [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object SubAddress, [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object ScreenTip,
             [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object TextToDisplay, [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object Target);
     }
+    
+    /// <summary>Document object</summary>
+    [st::ComImport]
+    [guid("0002096B-0000-0000-C000-000000000046")]
+    [iid(comip.InterfaceIsDual)]
+    public interface Document
+    {
+        /// <summary>Content property</summary>
+        [dispid(31)]
+        Microsoft.Office.Interop.Word.Range Content
+        {
+            [dispid(31)] [return: st::MarshalAs(st::UnmanagedType.Interface)] get;
+        }
+        
+        /// <summary>HasPassword property</summary>
+        [dispid(10)]
+        System.Boolean HasPassword
+        {
+            [dispid(10)] get;
+        }
+        
+        /// <summary>Hyperlinks property</summary>
+        [dispid(76)]
+        Microsoft.Office.Interop.Word.Hyperlinks Hyperlinks
+        {
+            [dispid(76)] [return: st::MarshalAs(st::UnmanagedType.Interface)] get;
+        }
+        
+        /// <summary>ProtectionType property</summary>
+        [dispid(23)]
+        Microsoft.Office.Interop.Word.WdProtectionType ProtectionType
+        {
+            [dispid(23)] get;
+        }
+        
+        /// <summary>Close method</summary>
+        [dispid(1105)]
+        void Close([st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object SaveChanges, [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object OriginalFormat,
+            [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object RouteDocument);
+        
+        /// <summary>SaveAs method</summary>
+        [dispid(102)]
+        void SaveAs([st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object FileName, [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object FileFormat,
+            [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object LockComments, [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object Password,
+            [st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object AddToRecentFiles);
+        
+        /// <summary>Unprotect method</summary>
+        [dispid(108)]
+        void Unprotect([st::In, st::Optional, st::MarshalAs(st::UnmanagedType.Struct)] ref System.Object Password);
+    }
+    
+    /// <summary>Range object</summary>
+    [st::ComImport]
+    [guid("0002095E-0000-0000-C000-000000000046")]
+    [iid(comip.InterfaceIsDual)]
+    public interface Range
+    {
+        /// <summary>Text property</summary>
+        [dispid(0)]
+        System.String Text
+        {
+            [dispid(0)] [return: st::MarshalAs(st::UnmanagedType.BStr)] get;
+        }
+        
+        /// <summary>Find property</summary>
+        [dispid(262)]
+        Microsoft.Office.Interop.Word.Find Find
+        {
+            [dispid(262)] [return: st::MarshalAs(st::UnmanagedType.Interface)] get;
+        }
+    }
+    
+    public enum WdProtectionType
+    {
+        wdNoProtection = -1,
+        wdAllowOnlyReading = 3,
+    }
+    
+    public enum WdSaveFormat
+    {
+        wdFormatRTF = 6,
+    }
+    
+    public enum WdSaveOptions
+    {
+        wdDoNotSaveChanges = 0,
+    }
 }
