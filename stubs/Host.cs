@@ -19,8 +19,8 @@ namespace OutlookStandIn
 {
     public class OutlookHost
     {
-        public const string ContactCardMenu = "Office.IMLayerUI.ContextMenuContactCardRecipient";
-        public const string ContactMenu = "Outlook.Explorer.ContextMenuContactItem";
+        private const string ContactCardMenu = "Office.IMLayerUI.ContextMenuContactCardRecipient";
+        private const string ContactMenu = "Outlook.Explorer.ContextMenuContactItem";
 
         public Application Application { get; }
         public List<ADXAddinModule> Modules { get; } = new List<ADXAddinModule>();
