@@ -112,7 +112,7 @@ namespace OutlookStandIn
                 AppendChanges(changes, sub, $"{path}{folder.Name}/");
         }
 
-        private MAPIFolder Folder(string path)
+        public MAPIFolder Folder(string path)
         {
             MAPIFolder folder = Application.Session.Folders[1];
             foreach (string name in path.Split('/'))

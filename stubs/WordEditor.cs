@@ -9,7 +9,6 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
-using Microsoft.Office.Interop.Outlook;
 using Microsoft.Office.Interop.Word;
 
 namespace Microsoft.Office.Interop.Outlook

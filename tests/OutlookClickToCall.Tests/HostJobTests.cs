@@ -84,8 +84,7 @@ MobileTelephoneNumber=(201) 555-0166
 
         private static OutlookItem Item(OutlookHost host, string folder, int n)
         {
-            Folders folders = host.Application.Session.Folders[1].Folders;
-            return (OutlookItem)Enumerable.Range(1, folders.Count).Select(i => folders[i]).Single(f => f.Name == folder).Items[n];
+            return (OutlookItem)host.Folder(folder).Items[n];
         }
 
         private static string Rtf(OutlookItem item)
