@@ -103,13 +103,13 @@ namespace Microsoft.Office.Interop.Outlook
 
     /// <summary>
     /// What mail and meeting items share. SecurityFlags, Protection and Password are store lines:
-    /// the security flags that PropertyAccessor answers, and the protection of the body in the
-    /// Word editor.
+    /// the security flags that PropertyAccessor answers (without the line the property is missing,
+    /// as on ordinary unsigned mail), and the protection of the body in the Word editor.
     /// </summary>
     public abstract class OutlookItem
     {
         public object RTFBody { get; set; }
-        public int SecurityFlags { get; set; }
+        public int? SecurityFlags { get; set; }
         public WdProtectionType Protection { get; set; } = WdProtectionType.wdNoProtection;
         public string Password { get; set; }
         public UserProperties UserProperties { get; } = new UserProperties();
@@ -149,7 +149,7 @@ namespace Microsoft.Office.Interop.Outlook
 
         public object GetProperty(string schemaName)
         {
-            if (schemaName == "http://schemas.microsoft.com/mapi/proptag/0x6E010003")
+            if (schemaName == "http://schemas.microsoft.com/mapi/proptag/0x6E010003" && item.SecurityFlags != null)
                 return item.SecurityFlags;
             throw new COMException($"The property \"{schemaName}\" is unknown or cannot be found.");
         }

@@ -96,7 +96,7 @@ namespace Microsoft.Office.Interop.Outlook
             PropertyInfo property = target.GetType().GetProperty(name);
             if (property == null || !property.CanWrite)
                 throw new FormatException($"{target.GetType().Name} has no property {name}");
-            Type type = property.PropertyType;
+            Type type = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
             property.SetValue(target, type == typeof(object) ? Encoding.UTF8.GetBytes(value)
                 : type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type));
         }

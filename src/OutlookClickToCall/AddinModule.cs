@@ -681,8 +681,8 @@ namespace OutlookClickToCall
 
         /// <summary>
         /// Saves the document as RTF under the roaming application data folder, reads the file back
-        /// and deletes it. Returns null if saving, reading or deleting throws; on a failed delete
-        /// the bytes already read are dropped as well.
+        /// and deletes it. Returns null if saving or reading throws; on a failed delete the bytes
+        /// already read are still returned.
         /// </summary>
         private byte[] GetTempRtfFileBytes(Word.Document doc, string fileName, bool test = false)
         {
@@ -704,9 +704,9 @@ namespace OutlookClickToCall
                     object doNotSave = Word.WdSaveOptions.wdDoNotSaveChanges;
                     doc.Close(ref doNotSave, ref missing, ref missing);
                 }
-                // FileShare.Read allows the open to succeed while another reader, such as Word,
-                // still has the file open for reading.
-                using (FileStream stream = File.Open((string)filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
+                // FileShare.ReadWrite allows the open to succeed while Word still has the file it
+                // saved open for writing.
+                using (FileStream stream = File.Open((string)filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     using (StreamReader reader = new StreamReader(stream))
                     {
@@ -751,7 +751,8 @@ namespace OutlookClickToCall
 
         #region Helpers
         /// <summary>
-        /// Any failure to read the flags counts as secure, so the item is not modified.
+        /// A missing flags property, for which GetProperty throws a COMException, counts as neither
+        /// flag; any other failure to read the flags counts as secure, so the item is not modified.
         /// </summary>
         private bool IsEncryptedOrSigned(MailItem item)
         {
@@ -759,10 +760,16 @@ namespace OutlookClickToCall
             try
             {
                 pa = item.PropertyAccessor;
-                long s;
+                long s = 0;
                 // A missing or unparsable property leaves s at 0, which means neither flag is set.
                 // Example: flags 3 give encrypted 1 and signed 2, so the result is true.
-                long.TryParse(pa.GetProperty(PR_SECURITY_FLAGS)?.ToString(), out s);
+                try
+                {
+                    long.TryParse(pa.GetProperty(PR_SECURITY_FLAGS)?.ToString(), out s);
+                }
+                catch (COMException)
+                {
+                }
                 long encrypted = s & PR_ENCRYPTED;
                 long signed = s & PR_SIGNED;
                 return encrypted == PR_ENCRYPTED || signed == PR_SIGNED;
@@ -783,8 +790,14 @@ namespace OutlookClickToCall
             try
             {
                 pa = item.PropertyAccessor;
-                long s;
-                long.TryParse(pa.GetProperty(PR_SECURITY_FLAGS)?.ToString(), out s);
+                long s = 0;
+                try
+                {
+                    long.TryParse(pa.GetProperty(PR_SECURITY_FLAGS)?.ToString(), out s);
+                }
+                catch (COMException)
+                {
+                }
                 long encrypted = s & PR_ENCRYPTED;
                 long signed = s & PR_SIGNED;
                 return encrypted == PR_ENCRYPTED || signed == PR_SIGNED;

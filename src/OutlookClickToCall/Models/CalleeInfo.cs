@@ -193,12 +193,13 @@ namespace OutlookClickToCall.Models
                 string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "ContactPicture.jpg");
                 contactPicture = contact.Attachments["ContactPicture.jpg"];
                 contactPicture.SaveAsFile(path);
-                var fs = File.OpenRead(path);
-                // Image.FromStream expects its stream to stay open for the life of the image, so
-                // closing the stream here can make later use of the picture fail.
-                calleeInfo.ProfilePic = Image.FromStream(fs);
-                fs.Close();
-                fs.Dispose();
+                // Image.FromStream needs its stream open for the life of the image, so the picture
+                // is a copy that outlives the stream.
+                using (var fs = File.OpenRead(path))
+                using (var image = Image.FromStream(fs))
+                {
+                    calleeInfo.ProfilePic = new Bitmap(image);
+                }
                 File.Delete(path);
                 return;
             }
