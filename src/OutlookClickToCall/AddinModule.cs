@@ -133,7 +133,7 @@ namespace OutlookClickToCall
                 return;
             }
 
-            CalleeInfo myContactItem = null;
+            CalleeInfo callee = null;
             Recipient recipient = null;
             AddressEntry addressEntry = null;
             Microsoft.Office.Interop.Outlook.ExchangeUser exchUser = null;
@@ -153,9 +153,9 @@ namespace OutlookClickToCall
                         string email = card.Address.ToLower();
                         // Local contact folders are searched first, and the global address list
                         // only when no contact matched, since that scan walks every entry.
-                        myContactItem = FindContactByEmailPart(email);
-                        if (myContactItem == null)
-                            myContactItem = FindContactInGAL(email);
+                        callee = FindContactByEmailPart(email);
+                        if (callee == null)
+                            callee = FindContactInGAL(email);
                     }
                 }
                 else
@@ -179,14 +179,14 @@ namespace OutlookClickToCall
                     if (!string.IsNullOrEmpty(email))
                     {
                         email = email.ToLower();
-                        myContactItem = FindContactByEmailPart(email);
-                        if (myContactItem == null)
-                            myContactItem = FindContactInGAL(email);
+                        callee = FindContactByEmailPart(email);
+                        if (callee == null)
+                            callee = FindContactInGAL(email);
                     }
                 }
 
-                if (myContactItem != null)
-                    BringUp_DialOutForm(myContactItem);
+                if (callee != null)
+                    BringUp_DialOutForm(callee);
                 else
                     MessageBox.Show("Recipient not found in contacts list");
             }
@@ -219,8 +219,8 @@ namespace OutlookClickToCall
 
                 if (selectedObject is ContactItem)
                 {
-                    CalleeInfo myContactItem = CalleeInfo.FromOutlookContact(selectedObject as ContactItem);
-                    BringUp_DialOutForm(myContactItem);
+                    CalleeInfo callee = CalleeInfo.FromOutlookContact(selectedObject as ContactItem);
+                    BringUp_DialOutForm(callee);
                 }
                 else if (selectedObject is DistListItem)
                 {
@@ -582,22 +582,22 @@ namespace OutlookClickToCall
         private CalleeInfo FindContactInGAL(string email)
         {
             NameSpace outlookNamespace = null;
-            AddressList personalAddresses = null;
-            AddressEntries personalAddressEntries = null;
+            AddressList globalAddressList = null;
+            AddressEntries globalAddressEntries = null;
             try
             {
                 outlookNamespace = OutlookApp.Session;
-                personalAddresses = outlookNamespace.GetGlobalAddressList();
-                personalAddressEntries = personalAddresses.AddressEntries;
-                for (int i = 1; i <= personalAddressEntries.Count; i++)
+                globalAddressList = outlookNamespace.GetGlobalAddressList();
+                globalAddressEntries = globalAddressList.AddressEntries;
+                for (int i = 1; i <= globalAddressEntries.Count; i++)
                 {
                     Microsoft.Office.Interop.Outlook.ExchangeUser exchUser = null;
-                    AddressEntry personalEntry = null;
+                    AddressEntry entry = null;
                     ContactItem item = null;
                     try
                     {
-                        personalEntry = personalAddressEntries[i];
-                        item = personalEntry.GetContact();
+                        entry = globalAddressEntries[i];
+                        item = entry.GetContact();
                         if (item != null)
                         {
                             if ((((item.Email1Address ?? string.Empty).ToLower() == email) || ((item.Email2Address ?? string.Empty).ToLower() == email))
@@ -606,7 +606,7 @@ namespace OutlookClickToCall
                                 return CalleeInfo.FromOutlookContact(item);
                             }
                         }
-                        exchUser = personalEntry.GetExchangeUser();
+                        exchUser = entry.GetExchangeUser();
                         if (exchUser != null && exchUser.PrimarySmtpAddress.ToLower() == email)
                             return CalleeInfo.FromExchangeUser(exchUser);
                     }
@@ -618,15 +618,15 @@ namespace OutlookClickToCall
                     {
                         ReleaseComObject(item);
                         ReleaseComObject(exchUser);
-                        ReleaseComObject(personalEntry);
+                        ReleaseComObject(entry);
                     }
                 }
             }
             catch (Exception exc) { }
             finally
             {
-                ReleaseComObject(personalAddressEntries);
-                ReleaseComObject(personalAddresses);
+                ReleaseComObject(globalAddressEntries);
+                ReleaseComObject(globalAddressList);
                 ReleaseComObject(outlookNamespace);
             }
             return null;
@@ -636,9 +636,9 @@ namespace OutlookClickToCall
         /// Several numbers open a non-modal chooser that places the call itself; exactly one number
         /// is dialed at once; none shows a message.
         /// </summary>
-        private void BringUp_DialOutForm(CalleeInfo myContactItem)
+        private void BringUp_DialOutForm(CalleeInfo callee)
         {
-            if (myContactItem == null)
+            if (callee == null)
                 return;
 
             try
@@ -648,19 +648,19 @@ namespace OutlookClickToCall
                 bool bShowedForm = false;
                 // When the form is shown, selectedPhoneNo stays empty, and bShowedForm stops the
                 // "no numbers" message from appearing as well.
-                if (myContactItem.Phones.Count > 1)
+                if (callee.Phones.Count > 1)
                 {
                     bShowedForm = true;
-                    UIElements.CallDialog dlg = new UIElements.CallDialog(myContactItem)
+                    UIElements.CallDialog dlg = new UIElements.CallDialog(callee)
                     {
                         StartPosition = FormStartPosition.CenterParent
                     };
                     dlg.Show();
                 }
-                else if (myContactItem.Phones.Count == 1)
+                else if (callee.Phones.Count == 1)
                 {
                     // There's only one number, use it without showing the form
-                    selectedPhoneNo = myContactItem.Phones[0].PhoneNumberRaw;
+                    selectedPhoneNo = callee.Phones[0].PhoneNumberRaw;
                 }
 
                 if (!string.IsNullOrEmpty(selectedPhoneNo))
