@@ -167,7 +167,7 @@ namespace OutlookClickToCall
                     // Distribution lists are refused because a group has no single person to call.
                     if (recipient.AddressEntry.DisplayType == OlDisplayType.olDistList || recipient.AddressEntry.DisplayType == OlDisplayType.olPrivateDistList)
                     {
-                        MessageBox.Show($"Unable to call a recipients group.");
+                        MessageBox.Show("Unable to call a recipients group.");
                         return;
                     }
 
@@ -224,11 +224,11 @@ namespace OutlookClickToCall
                 }
                 else if (selectedObject is DistListItem)
                 {
-                    MessageBox.Show($"Unable to call a contacts group");
+                    MessageBox.Show("Unable to call a contacts group");
                 }
                 else
                 {
-                    MessageBox.Show($"Selected item is not a contact");
+                    MessageBox.Show("Selected item is not a contact");
                 }
             }
             catch (Exception)
