@@ -163,8 +163,7 @@ namespace OutlookClickToCall
         public static bool IsIntegerNumber(string p_string)
         {
             if (p_string == null || p_string.Length == 0) return false;
-            string sRegx = "^\\d+$";
-            return System.Text.RegularExpressions.Regex.IsMatch(p_string, sRegx);
+            return Regex.IsMatch(p_string, "^\\d+$");
         }
         #endregion Methods
 
