@@ -227,7 +227,7 @@ namespace OutlookClickToCall.Models
             }
             catch
             {
-                //do nothing, we're here if there is no Click2Call AddIn installed and @voutel links are not overriden
+                //do nothing, we're here if there is no Click2Call AddIn installed and votel: links are not overridden
             }
         }
         #endregion Static Methods
